@@ -13,6 +13,12 @@ namespace Saitek.Devices
         {
             LinkName = linkName;
         }
+
+        /// <summary>
+        /// No device answers here, so every vendor and product id reads 0.
+        /// </summary>
+        public ushort Vid { get; }
+        public ushort Pid { get; }
     }
 
     public class VersionInfo
@@ -39,8 +45,6 @@ namespace Saitek.Devices
         {
         }
 
-        public ushort Vid { get; }
-        public ushort Pid { get; }
 
         public void Close()
         {
@@ -76,8 +80,6 @@ namespace Saitek.Devices
         {
         }
 
-        public ushort Vid { get; }
-        public ushort Pid { get; }
         public ushort Interface { get; }
         public ushort InterfaceColumn { get; }
 
@@ -100,8 +102,6 @@ namespace Saitek.Devices
         {
         }
 
-        public ushort Vid { get; }
-        public ushort Pid { get; }
         public ushort InterfaceColumn { get; }
 
         /// <summary>
