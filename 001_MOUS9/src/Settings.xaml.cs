@@ -74,6 +74,7 @@ namespace MOUS9
         /// about a second.
         /// </summary>
         private bool m_runBatteryReadThread = false;
+        private Thread m_batteryReadThread = null;
 
         private Saitek.Devices.HidDeviceReader m_deviceReader = null;
 
@@ -115,6 +116,11 @@ namespace MOUS9
 
                 foreach ( Saitek.Devices.Device device in list.Devices )
                 {
+                    // The device opened on the last pass did not match, so it is disposed before
+                    // the next one is opened.
+                    if ( hidDevice != null ) hidDevice.Dispose();
+                    hidDevice = null;
+
                     // A device that cannot be opened or queried throws, and the catch below skips
                     // it so the scan goes on.
                     try
@@ -147,9 +153,14 @@ namespace MOUS9
                 // it is disposed when nothing matched.
                 if ( foundDevice == true )
                 {
+                    Saitek.Devices.HidDevice previousDataDevice = m_dataDevice;
+
                     m_dataDevice = hidDevice;
 
                     SetupDataAcquisition();
+
+                    // The data device it replaces is disposed once its polling has stopped.
+                    if ( previousDataDevice != null ) previousDataDevice.Dispose();
                 }
                 else
                 {
@@ -328,9 +339,14 @@ namespace MOUS9
                 m_deviceReader.HidDataReceived += new EventHandler<HidDataEventArgs>( Event_HidDataReceived );
                 m_deviceReader.StartReadThread();
 
+                // The previous polling thread, if any, ends before another starts.
+                m_runBatteryReadThread = false;
+                if ( m_batteryReadThread != null ) m_batteryReadThread.Join();
+
                 // start a thread that will continuously read battery life from the device
                 m_runBatteryReadThread = true;
-                new Thread( new ThreadStart( Thread_BatteryReader ) ).Start();
+                m_batteryReadThread = new Thread( new ThreadStart( Thread_BatteryReader ) );
+                m_batteryReadThread.Start();
             }
             else
             {
