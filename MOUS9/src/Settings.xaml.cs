@@ -262,8 +262,8 @@ namespace MOUS9
 
             // reset AC Pan assignments...
             m_acPanUpdated = true;
-            w_acPanAssignment.ScrollLeftId = (UInt16)11;
-            w_acPanAssignment.ScrollRightId = (UInt16)12;
+            w_acPanAssignment.ScrollLeftId = 11;
+            w_acPanAssignment.ScrollRightId = 12;
 
             m_dpiValueUpdated = true;
             w_dpiControl.SetDpiValue( DefaultDpiValues, 1 );
@@ -490,14 +490,14 @@ namespace MOUS9
             // throws InvalidCastException.
             byte value = (byte)args[0];
 
-            w_batteryLevel.Percentage = (UInt32)value;
-            w_batteryLevel.MinutesLeft = (uint)(value * BatteryMinutesPerPercent);
+            w_batteryLevel.Percentage = value;
+            w_batteryLevel.MinutesLeft = value * BatteryMinutesPerPercent;
         }
 
         private void UpdateAcPanAssignments( object[] args )
         {
-            w_acPanAssignment.ScrollLeftId = (UInt16)(byte)args[0];
-            w_acPanAssignment.ScrollRightId = (UInt16)(byte)args[1];
+            w_acPanAssignment.ScrollLeftId = (byte)args[0];
+            w_acPanAssignment.ScrollRightId = (byte)args[1];
         }
 
         private void UpdateDpi( object[] args )
