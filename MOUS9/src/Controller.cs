@@ -290,10 +290,10 @@ namespace MOUS9
             switch (e.PackageType)
             {
                 case PackageUpdate.PackageType.Software:
-                    m_driverUpdateFound = e.UpdateAvaiable;
+                    m_softwareUpdateFound = e.UpdateAvaiable;
                     break;
                 case PackageUpdate.PackageType.Driver:
-                    m_softwareUpdateFound = e.UpdateAvaiable;
+                    m_driverUpdateFound = e.UpdateAvaiable;
                     break;
             }
             
